@@ -1,0 +1,11 @@
+using Microsoft.Xna.Framework.Graphics;
+
+namespace RhythmGame.Gamestates
+{
+    class GameOverScreen : Gamestate
+    {
+        public GameOverScreen()
+        {
+        }
+    }
+}
