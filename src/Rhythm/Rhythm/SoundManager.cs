@@ -133,7 +133,12 @@ namespace RhythmGame
         }
         public static void PlayCheer() { playEffect(5, 1); }
         public static void PlayBuild() { playEffect(2, 0.3f); }
-        public static void PlayGameOver() { int r = GamestateManager.random.Next(3, 5); }
+        public static void PlayGameOver() { int r = GamestateManager.random.Next(3, 5); playEffect(r, 1); }
+
+        public static class Effects
+        {
+            public const int Jump = 1;
+        }
         #endregion
 
         #region Death
