@@ -12,8 +12,8 @@ using Xunit;
 
 namespace RhythmGame.Tests
 {
-    // MonoGame holds one Game at a time: every test shares the GamestateManager that Program.Main runs,
-    // with its content loaded by one frame, and drives its gamestates as it does.
+    // MonoGame holds one Game at a time: every test shares one GamestateManager, as Program.Main creates it,
+    // with its content loaded by one frame, and drives its gamestates as its Update does.
     public class GameFixture : IDisposable
     {
         public readonly GamestateManager Game = new GamestateManager();
