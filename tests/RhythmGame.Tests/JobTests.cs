@@ -33,6 +33,14 @@ namespace RhythmGame.Tests
             Buttons.LeftTrigger, Buttons.LeftShoulder, Buttons.A, Buttons.RightShoulder, Buttons.RightTrigger
         };
 
+        // An obstacle that overlaps the player once it has fallen one frame.
+        internal static void AddEnemyOn(Player player)
+        {
+            Enemy enemy = new Enemy(player.lane, true, 0);
+            enemy.boundingBox.Location = new Point((int)player.position.X - 20, (int)player.position.Y - 20);
+            MainGame.enemies.Add(enemy);
+        }
+
         static bool IsWhite(Color c)
         {
             return c.R > 200 && c.G > 200 && c.B > 200;
@@ -142,9 +150,7 @@ namespace RhythmGame.Tests
             Assert.Equal(Player.State.running, player.state);
             Assert.False(player.isLeftOfLane);
 
-            Enemy enemy = new Enemy(player.lane, false, 0);
-            enemy.boundingBox.Location = new Point((int)player.position.X - 20, (int)player.position.Y - 20);
-            MainGame.enemies.Add(enemy);
+            AddEnemyOn(player);
             Frame(game);
             Assert.Equal(Player.State.dead, player.state);
             Assert.Equal(1, MainGame.TotalDeaths);

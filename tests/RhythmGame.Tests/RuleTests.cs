@@ -62,9 +62,7 @@ namespace RhythmGame.Tests
             MainGame game = fixture.NewGame(2);
             Player player = Players(game).Values.First();
             Press(game, button: LaneButtons[player.lane - 1]);
-            Enemy enemy = new Enemy(player.lane, true, 0);
-            enemy.boundingBox.Location = new Microsoft.Xna.Framework.Point((int)player.position.X - 20, (int)player.position.Y - 20);
-            MainGame.enemies.Add(enemy);
+            AddEnemyOn(player);
             Frame(game);
             Assert.Equal(Player.State.switchingSides, player.state);
 
