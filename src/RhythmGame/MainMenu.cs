@@ -51,14 +51,14 @@ namespace RhythmGame.Gamestates
                 GamestateManager.IsNewKeyPress(Keys.D3) || GamestateManager.IsNewKeyPress(Keys.D4) ||
                 GamestateManager.IsNewKeyPress(Keys.D5))
             {
-                option = CurrentOption += 2;
+                option = CurrentOption + 2;
                 parent.Reset(option);
 
                 return GamestateManager.State.MainGame;
             }
             if (GamestateManager.IsKeyPressed(Buttons.A))
             {
-                option = CurrentOption += 2;
+                option = CurrentOption + 2;
                 parent.Reset(option);
 
                 return GamestateManager.State.MainGame;

@@ -106,6 +106,9 @@ namespace RhythmGame.Tests
 
             Assert.Equal(State.MainGame, Press(menu, Keys.D1));
             Assert.Equal(4, Players((MainGame)fixture.State(State.MainGame)).Count);
+            Assert.Equal(2, Get<int>(menu, "currentOption"));
+            Assert.Equal(State.MainGame, Press(menu, button: Buttons.A));
+            Assert.Equal(2, Get<int>(menu, "currentOption"));
             Assert.Equal(State.ExitGame, Press(menu, Keys.Escape));
             Assert.Equal(State.ExitGame, Press(menu, button: Buttons.Back));
         }
