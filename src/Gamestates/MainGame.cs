@@ -207,7 +207,11 @@ namespace RhythmGame.Gamestates
                 return GamestateManager.State.MainMenu;
             }
 
-            if (!IsPause) IsPause = Guide.IsVisible;
+            if (!IsPause && Guide.IsVisible)
+            {
+                IsPause = true;
+                Sound.PauseInstruments();
+            }
             CheckLanesForNoCharacters();
 
             CheckGameOver();

@@ -254,6 +254,13 @@ namespace RhythmGame.Tests
 
             Press(game, button: Buttons.Start);
             Assert.False(Get<bool>(game, "IsPause"));
+
+            SoundEffectInstance[] before = Effects();
+            Sound.PlayEffect(Sound.Effects.Jump);
+            SoundEffectInstance jump = Effects().First(i => !before.Contains(i));
+            jump.Stop();
+            Sound.resumeSoundEffects();
+            Assert.Equal(SoundState.Stopped, jump.State);
             Frame(game, 1000);
             Assert.True(player.TimeAlive > timeAlive);
         }

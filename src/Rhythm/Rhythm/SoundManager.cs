@@ -497,7 +497,7 @@ namespace RhythmGame
             for (int i = 0; i < effectsI.Length; i++)
             {
                 if (effectsI[i] != null)
-                    if (!effectsI[i].IsDisposed)
+                    if (!effectsI[i].IsDisposed && effectsI[i].State != SoundState.Stopped)
                         effectsI[i].Resume();
             }
         }
