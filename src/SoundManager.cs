@@ -153,37 +153,37 @@ namespace RhythmGame
         #endregion
 
         #region better instruments
-        static SoundEffect[][] loadedShitCode;
+        static SoundEffect[][] instrumentSamples;
         static void CheatLoad(ContentManager content)
         {
-            loadedShitCode = new SoundEffect[5][];
+            instrumentSamples = new SoundEffect[5][];
 
-            loadedShitCode[0] = new SoundEffect[90]; //bang
-            loadedShitCode[1] = new SoundEffect[88]; //beep
-            loadedShitCode[2] = new SoundEffect[91]; //bing
-            loadedShitCode[3] = new SoundEffect[89]; //brrp
-            loadedShitCode[4] = new SoundEffect[88]; //bosh
+            instrumentSamples[0] = new SoundEffect[90]; //bang
+            instrumentSamples[1] = new SoundEffect[88]; //beep
+            instrumentSamples[2] = new SoundEffect[91]; //bing
+            instrumentSamples[3] = new SoundEffect[89]; //brrp
+            instrumentSamples[4] = new SoundEffect[88]; //bosh
 
             for (int i = 0; i < 5; i++)
             {
-                for (int x = 0; x < loadedShitCode[i].Length; x++)
+                for (int x = 0; x < instrumentSamples[i].Length; x++)
                 {
                     switch (i)
                     {
                         case 0:
-                            loadedShitCode[i][x] = content.Load<SoundEffect>(bangS + (x + 1));
+                            instrumentSamples[i][x] = content.Load<SoundEffect>(bangS + (x + 1));
                             break;
                         case 1:
-                            loadedShitCode[i][x] = content.Load<SoundEffect>(beepS + (x + 1));
+                            instrumentSamples[i][x] = content.Load<SoundEffect>(beepS + (x + 1));
                             break;
                         case 2:
-                            loadedShitCode[i][x] = content.Load<SoundEffect>(bingS + (x + 1));
+                            instrumentSamples[i][x] = content.Load<SoundEffect>(bingS + (x + 1));
                             break;
                         case 3:
-                            loadedShitCode[i][x] = content.Load<SoundEffect>(brrpS + (x + 1));
+                            instrumentSamples[i][x] = content.Load<SoundEffect>(brrpS + (x + 1));
                             break;
                         case 4:
-                            loadedShitCode[i][x] = content.Load<SoundEffect>(bassS + (x + 1));
+                            instrumentSamples[i][x] = content.Load<SoundEffect>(bassS + (x + 1));
                             break;
                     }
                 }
