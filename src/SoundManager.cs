@@ -37,7 +37,7 @@ namespace RhythmGame
             bassI = new SoundEffectInstance[2];
             bingI = new SoundEffectInstance[2];
             beepI = new SoundEffectInstance[2];
-            brrrpI = new SoundEffectInstance[2];
+            brrpI = new SoundEffectInstance[2];
             bangI = new SoundEffectInstance[2];
 
             CheatLoad(content);
@@ -48,7 +48,7 @@ namespace RhythmGame
             nextBass = GetSample(bassS + 1);
             nextBing = GetSample(bingS + 1);
             nextBeep = GetSample(beepS + 1);
-            nextBrrrp = GetSample(brrpS + 1);
+            nextBrrp = GetSample(brrpS + 1);
             nextBang = GetSample(bangS + 1);
         }
         #region Play stop pause resume
@@ -82,7 +82,7 @@ namespace RhythmGame
             {
                 PauseInstance(bassI[i]);
                 PauseInstance(beepI[i]);
-                PauseInstance(brrrpI[i]);
+                PauseInstance(brrpI[i]);
                 PauseInstance(bingI[i]);
                 PauseInstance(bangI[i]);
             }
@@ -94,7 +94,7 @@ namespace RhythmGame
             {
                 ResumeInstance(bassI[i]);
                 ResumeInstance(beepI[i]);
-                ResumeInstance(brrrpI[i]);
+                ResumeInstance(brrpI[i]);
                 ResumeInstance(bingI[i]);
                 ResumeInstance(bangI[i]);
             }
@@ -106,7 +106,7 @@ namespace RhythmGame
             {
                 StopInstance(bassI[i]);
                 StopInstance(beepI[i]);
-                StopInstance(brrrpI[i]);
+                StopInstance(brrpI[i]);
                 StopInstance(bingI[i]);
                 StopInstance(bangI[i]);
             }
@@ -269,8 +269,8 @@ namespace RhythmGame
         static SoundEffect nextBeep;
         static SoundEffectInstance[] bingI;
         static SoundEffect nextBing;
-        static SoundEffectInstance[] brrrpI;
-        static SoundEffect nextBrrrp;
+        static SoundEffectInstance[] brrpI;
+        static SoundEffect nextBrrp;
         static SoundEffectInstance[] bangI;
         static SoundEffect nextBang;
 
@@ -352,22 +352,22 @@ namespace RhythmGame
         public static void PlayMelody(int i)
         {
             if (i > 87) return;
-            for (int x = 0; x < brrrpI.Length; x++)
+            for (int x = 0; x < brrpI.Length; x++)
             {
                 bool next = false;
-                if (brrrpI[x] != null)
+                if (brrpI[x] != null)
                 {
-                    if (brrrpI[x].IsDisposed) next = true;
-                    else if (brrrpI[x].State == SoundState.Stopped) next = true;
+                    if (brrpI[x].IsDisposed) next = true;
+                    else if (brrpI[x].State == SoundState.Stopped) next = true;
                 }
                 else next = true;
 
                 if (next)
                 {
-                    brrrpI[x] = nextBrrrp.CreateInstance();
-                    brrrpI[x].Volume = brrpVol;
-                    brrrpI[x].Play();
-                    nextBrrrp = GetSample(brrpS + i);
+                    brrpI[x] = nextBrrp.CreateInstance();
+                    brrpI[x].Volume = brrpVol;
+                    brrpI[x].Play();
+                    nextBrrp = GetSample(brrpS + i);
                     return;
                 }
             }
@@ -470,8 +470,8 @@ namespace RhythmGame
                     break;
                 case 4:
                     brrpVol = i;
-                    SetInstanceVolume(brrrpI[0], brrpVol);
-                    SetInstanceVolume(brrrpI[1], brrpVol);
+                    SetInstanceVolume(brrpI[0], brrpVol);
+                    SetInstanceVolume(brrpI[1], brrpVol);
                     break;
                 case 5:
                     bingVol = i;

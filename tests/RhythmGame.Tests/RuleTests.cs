@@ -121,10 +121,10 @@ namespace RhythmGame.Tests
             Music music = Get<Music>(fixture.NewGame(2), "music");
             string[][] slices =
             {
-                new[] { "bangI" }, new[] { "brrrpI" }, new[] { "bassI", "beepI" }, new[] { "bingI" }, new string[0]
+                new[] { "bangI" }, new[] { "brrpI" }, new[] { "bassI", "beepI" }, new[] { "bingI" }, new string[0]
             };
             int[] triBeats = { 4, 5, 6, 7, -1 };
-            string[] all = { "bangI", "brrrpI", "bassI", "beepI", "bingI" };
+            string[] all = { "bangI", "brrpI", "bassI", "beepI", "bingI" };
             for (int i = 0; i < slices.Length; i++)
             {
                 Sound.StopInstruments();
