@@ -28,9 +28,9 @@ namespace RhythmGame
         {
             UpdateBeatMarkers();
         }
-        public void IsTrackAlive(int i, bool yes)
+        public void SetTrackAlive(int i, bool alive)
         {
-            if (yes) Sound.NormalVolume(i);
+            if (alive) Sound.NormalVolume(i);
             else Sound.QuietVolume(i);
         }
         void UpdateBeatMarkers()

@@ -414,7 +414,7 @@ namespace RhythmGame.Gamestates
             {
                 Player player = players.ElementAt(i).Value;
                 bool isAlive = player.state == Player.State.running | player.state == Player.State.switchingSides;
-                music.IsTrackAlive(player.lane, isAlive);
+                music.SetTrackAlive(player.lane, isAlive);
             }
             music.Update();
         }
