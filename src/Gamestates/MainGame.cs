@@ -73,7 +73,7 @@ namespace RhythmGame.Gamestates
 
             InitPlayers(NumPlayers);
 
-            timeSinceLastSpikes = 150 - 0 * 40;
+            timeSinceLastSpikes = timeBetweenSpikes;
 
             Results = GamestateManager.content.Load<Texture2D>("Menus/xboxScreen");
             DiedScreen = GamestateManager.content.Load<Texture2D>("Menus/gameOver");
@@ -238,7 +238,7 @@ namespace RhythmGame.Gamestates
                     startMix = false;
                     timeSinceLastMixUp = 0;
                     mixingUpLanes = true;
-                    List<int> remainingNumbers = new List<int>(); ;
+                    List<int> remainingNumbers = new List<int>();
                     for (int i = 0; i < 5; i++) remainingNumbers.Add(i);
                     for (int i = 0; i < players.Count; i++)
                     {
@@ -489,9 +489,6 @@ namespace RhythmGame.Gamestates
 
             GamestateManager.spriteBatch.Draw(GamestateManager.white, new Rectangle(0, 0, GamestateManager.screenWidth, GamestateManager.screenHeight), Color.Black * fadeAmount);
 
-            float fadeAmount2 = 1f - (players.ElementAt(0).Value.TimeAlive / 5.5f);
-            if (fadeAmount2 < 0) fadeAmount2 = 0;
-
 
 
             lastCountDown = countDown;
@@ -556,19 +553,14 @@ namespace RhythmGame.Gamestates
 
             }
 
-            int HighestScore = 1;
-            for (int i = 0; i < players.Count; i++)
-            {
-                if (players.ElementAt(i).Value.Score > players.ElementAt(i).Value.Score) HighestScore = i;
-            }
             position = new Vector2(261, 245);
             position.Y += 145;
             position.X -= 10;
             position.Y += 50;
             position.Y += 50;
-            double temp = ((beatCount - 40) / 1050f) * 100;
-            temp = Math.Round(temp);
-            GamestateManager.spriteBatch.DrawString(GamestateManager.font, "\n\n\nPercent \nComplete: \n" + temp + "%", position, Color.White * CoolRatio);
+            double PercentComplete = ((beatCount - 40) / 1050f) * 100;
+            PercentComplete = Math.Round(PercentComplete);
+            GamestateManager.spriteBatch.DrawString(GamestateManager.font, "\n\n\nPercent \nComplete: \n" + PercentComplete + "%", position, Color.White * CoolRatio);
             position.X += 193;
             GamestateManager.spriteBatch.DrawString(GamestateManager.font, "\n\n\nTotal\nScore:\n" + TotalScore, position, Color.White * CoolRatio);
         }
@@ -625,11 +617,6 @@ namespace RhythmGame.Gamestates
 
             }
 
-            int HighestScore = 1;
-            for (int i = 0; i < players.Count; i++)
-            {
-                if (players.ElementAt(i).Value.Score > players.ElementAt(i).Value.Score) HighestScore = i;
-            }
             position = new Vector2(454, 245);
             position.Y += 145;
             position.X -= 10;
