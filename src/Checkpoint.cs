@@ -19,8 +19,6 @@ namespace RhythmGame
         }
         public void Draw()
         {
-            Rectangle r = boundingBox;
-                r.Y -= 150;
             GamestateManager.spriteBatch.Draw(texture, boundingBox, Color.White);
         }
     }

@@ -170,7 +170,7 @@ namespace RhythmGame
             frameCheckCount += (float)gameTime.ElapsedGameTime.TotalSeconds;
             if (frameCheckCount > frameCheckLength)
             {
-                frameRate = frameCount/(float)frameCheckLength;
+                frameRate = frameCount/frameCheckLength;
                 frameCount = 0;
                 frameCheckCount = 0;
             }

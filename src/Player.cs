@@ -190,7 +190,6 @@ namespace RhythmGame
                     }
                     break;
                 case State.switchingSides:
-                    bool justSwitchedLanesOver = false;
                     switchingSidesTimer += (float)GamestateManager.gameTime.ElapsedGameTime.TotalMilliseconds;
 
                     if (switchingSidesTimer >= timeToSwitchSides)
@@ -200,7 +199,6 @@ namespace RhythmGame
                         state = State.running;
                         
                         isLeftOfLane = !isLeftOfLane;
-                        justSwitchedLanesOver = true;
                     }
 
                     float switchingSpeed = 100;
